@@ -29,12 +29,12 @@ public static class Scenes
 		guide.AddComponent<RectTransform>();
 		guide.AddComponent<Text>();
 		guide.AddComponent<Guide>();
-		GameObject options = Child(manager, "Options");
+		GameObject options = Child(manager, "OptionsPanel");
 		ButtonBehaviour sound = Button(options, "Sound"), scare = Button(options, "Scare");
 		Child(sound.gameObject, "SoundOn").AddComponent<Image>();
 		Child(scare.gameObject, "ScareOn").AddComponent<Image>();
 		ButtonBehaviour credits = Button(options, "Credits"), back = Button(options, "Back");
-		GameObject rating = Child(manager, "Rating");
+		GameObject rating = Child(manager, "RatingPanel");
 		ButtonBehaviour rate = Button(rating, "Rate"), later = Button(rating, "Later");
 		GameObject quit = Child(manager, "QuitPanel");
 		ButtonBehaviour yes = Button(quit, "Yes"), no = Button(quit, "No");

@@ -32,6 +32,7 @@ namespace UnityEngine
 		/// <summary>A touch begins; as on a phone, it also counts as a press of mouse button 0.</summary>
 		public static void Tap() { TouchBegan = MouseDown = true; }
 		public static void Press(KeyCode key) { Keys.Add(key); }
+		public static void Click() { MouseDown = true; }
 
 		public static void Reset()
 		{
@@ -428,8 +429,7 @@ namespace UnityEngine
 	public struct Color
 	{
 		public float r, g, b, a;
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static Color white { get { return new Color(1, 1, 1, 1); } }
+		public static Color white { get { return new Color { r = 1, g = 1, b = 1, a = 1 }; } }
 	}
 
 	public class AudioClip
@@ -496,7 +496,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object other) { return other is Vector3 v && this == v; }
 		public override int GetHashCode() { return (x, y, z).GetHashCode(); }
-		public override string ToString() { return $"({x:0.00}, {y:0.00}, {z:0.00})"; }
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
@@ -594,7 +593,7 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { Escape = 27 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{
