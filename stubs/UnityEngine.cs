@@ -314,7 +314,7 @@ namespace UnityEngine
 			}
 		}
 
-		protected virtual void OnEnabledChanged() { }
+		protected virtual void OnEnabledChanged() { Engine.Say($"{name} {GetType().Name} {(enabled ? "enabled" : "disabled")}"); }
 	}
 
 	public class MonoBehaviour : Behaviour
