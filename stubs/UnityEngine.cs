@@ -51,7 +51,7 @@ namespace UnityEngine
 			Application.pendingLevel = -1;
 			Application.quitRequested = false;
 			Handheld.vibrations = 0;
-			Screen.orientation = default;
+			Screen._orientation = default;
 			PlayerPrefs.DeleteAll();
 			Social.Active = null;
 			GooglePlayGames.PlayGamesPlatform.Reset();
@@ -546,7 +546,7 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		static ScreenOrientation _orientation;
+		internal static ScreenOrientation _orientation;
 
 		public static ScreenOrientation orientation
 		{
@@ -554,10 +554,7 @@ namespace UnityEngine
 			set
 			{
 				_orientation = value;
-				if (value != default)
-				{
-					Engine.Say($"screen {value}");
-				}
+				Engine.Say($"screen {value}");
 			}
 		}
 	}
