@@ -252,7 +252,10 @@ public class ApplicationManager : MonoBehaviour
 				StartCoroutine(AskForRating ());
 			}
 			ShowingFlashback = false;
-			StopCoroutine(_flashbackTap);
+			if (_flashbackTap != null)
+			{
+				StopCoroutine(_flashbackTap);
+			}
 			_readyToCont = false;
 			_roundsPlayed = 0;
 		}

@@ -31,15 +31,18 @@ public class CreditRoller : MonoBehaviour
 			transform.position = Vector3.Lerp(startPosition,desiredPosition,(Time.time-timeStarted) / 20);
 			yield return null;
 		}
+		enabled = false;
         _fader.ShowCredits(false);
         StartCoroutine(LinkManager.Instance.WaitToLoad(1));
     }
 
 	void Update ()
 	{
-		// A click or touch skips straight to the same exit as the finished roll.
+		// A click or touch skips straight to the same exit as the finished roll, once.
 		if (Input.GetMouseButtonDown(0) || Input.touchCount > 0)
 		{
+			StopAllCoroutines();
+			enabled = false;
 			_fader.ShowCredits(false);
 			StartCoroutine(LinkManager.Instance.WaitToLoad(1));
 		}

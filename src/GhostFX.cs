@@ -77,9 +77,9 @@ public class GhostFX : MonoBehaviour
 	
 	void Update()
 	{
-		// _activated is true only during the shake. A touch then reports achievements on every
-		// frame a finger stays down.
-		if (_activated && Input.touchCount > 0)
+		// _activated is true only during the shake. A touch then reports achievements once, on
+		// the frame it begins.
+		if (_activated && Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
 		{
 			_playServ.UnlockAndReveal("ghost");
 			_playServ.IncrementSingleOfType("KA");

@@ -127,7 +127,7 @@ public class GooglePlayManager : MonoBehaviour
 	public void IncrementSingleOfType (string id)
 	{
 		// Adds one step. Then, if this achievement already shows as completed, it also increments
-		// "Kg".
+		// "Kg", unless it is "Kg" itself.
 		PlayGamesPlatform.Instance.IncrementAchievement (AchieveId+id, 1, sucess => {Debug.Log(sucess);});
 		Social.LoadAchievements(achievements =>
 		{			
@@ -135,7 +135,7 @@ public class GooglePlayManager : MonoBehaviour
 			{
 				if (achievements[index].id == AchieveId + id)
 				{
-					if (achievements[index].completed)
+					if (achievements[index].completed && id != "Kg")
 					{
 						IncrementSingleOfType("Kg");
 					}

@@ -19,7 +19,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
 		internal static int Frame;
-		internal static bool TouchBegan, MouseDown;
+		internal static bool TouchBegan, TouchHeld, MouseDown;
 		internal static readonly HashSet<KeyCode> Keys = new HashSet<KeyCode>();
 		static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -31,6 +31,8 @@ namespace UnityEngine
 
 		/// <summary>A touch begins; as on a phone, it also counts as a press of mouse button 0.</summary>
 		public static void Tap() { TouchBegan = MouseDown = true; }
+		/// <summary>A finger stays on the screen over the next frames, or is lifted.</summary>
+		public static void Hold(bool held) { TouchHeld = held; }
 		public static void Press(KeyCode key) { Keys.Add(key); }
 		public static void Click() { MouseDown = true; }
 
@@ -45,7 +47,7 @@ namespace UnityEngine
 			SceneBuilders.Clear();
 			Log.Clear();
 			Keys.Clear();
-			TouchBegan = MouseDown = false;
+			TouchBegan = TouchHeld = MouseDown = false;
 			Frame = 0;
 			Application.loadedLevel = 0;
 			Application.pendingLevel = -1;
@@ -332,11 +334,14 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine)
 		{
-			if (routine != null)
+			if (routine == null)
 			{
-				routine.done = true;
+				throw new NullReferenceException("routine is null");
 			}
+			routine.done = true;
 		}
+
+		public void StopAllCoroutines() { Engine.Coroutines.ForEach(coroutine => coroutine.done |= coroutine.owner == this); }
 	}
 
 	public class YieldInstruction { }
@@ -590,7 +595,7 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { Escape = 27 }
-	public enum TouchPhase { Began }
+	public enum TouchPhase { Began, Stationary }
 
 	public struct Touch
 	{
@@ -599,8 +604,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static int touchCount { get { return Engine.TouchBegan ? 1 : 0; } }
-		public static Touch GetTouch(int index) { return new Touch { phase = TouchPhase.Began }; }
+		public static int touchCount { get { return Engine.TouchBegan || Engine.TouchHeld ? 1 : 0; } }
+		public static Touch GetTouch(int index) { return new Touch { phase = Engine.TouchBegan ? TouchPhase.Began : TouchPhase.Stationary }; }
 		public static bool GetKeyDown(KeyCode key) { return Engine.Keys.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.MouseDown; }
 	}

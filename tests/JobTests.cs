@@ -223,8 +223,10 @@ public class JobTests : GameTest
 		Click("Credits");
 		Engine.Run(1);
 		Tap();
+		Engine.Hold(true);
 		Engine.Run(1);
 		Assert.Equal(1, Application.loadedLevel);
+		Assert.Single(Engine.Log, line => line.EndsWith("Credits = False"));
 	}
 
 	[Fact]
@@ -254,6 +256,9 @@ public class JobTests : GameTest
 		Assert.Equal(1, Handheld.vibrations);
 		Assert.True(Sound(SoundData.Ghost2).isPlaying);
 		Tap();
+		Engine.Hold(true);
+		Engine.Step();
+		Engine.Hold(false);
 		Assert.True(Completed("Jw"));
 		Assert.Equal(1, Steps("KA"));
 		Engine.Run(1.2f);

@@ -38,6 +38,8 @@ public class RuleTests : GameTest
 		Assert.Equal(kg, Steps("Kg"));
 		PlayServ.IncrementSingleOfType("GQ");
 		Assert.Equal(kg + 1, Steps("Kg"));
+		PlayServ.UnlockAchievement("Kg");
+		Assert.Equal(kg + 2, Steps("Kg"));
 	}
 
 	[Fact]
