@@ -190,7 +190,7 @@ public class ApplicationManager : MonoBehaviour
 		LinkManager.Instance.ShowOption ();
 		LinkManager.Instance.LinksShow (false);
 		_fader.ShowCredits (true);
-		StartCoroutine(LinkManager.Instance.WaitToLoad(3));
+		StartCoroutine(LinkManager.Instance.WaitToLoad((int) SceneIndex.CreditsScene));
 		_playServ.UnlockAchievement("JQ");
 	}
 

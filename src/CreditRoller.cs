@@ -33,7 +33,7 @@ public class CreditRoller : MonoBehaviour
 		}
 		enabled = false;
         _fader.ShowCredits(false);
-        StartCoroutine(LinkManager.Instance.WaitToLoad(1));
+        StartCoroutine(LinkManager.Instance.WaitToLoad((int) SceneIndex.MainMenuScene));
     }
 
 	void Update ()
@@ -44,7 +44,7 @@ public class CreditRoller : MonoBehaviour
 			StopAllCoroutines();
 			enabled = false;
 			_fader.ShowCredits(false);
-			StartCoroutine(LinkManager.Instance.WaitToLoad(1));
+			StartCoroutine(LinkManager.Instance.WaitToLoad((int) SceneIndex.MainMenuScene));
 		}
 	}
 }
