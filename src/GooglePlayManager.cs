@@ -179,12 +179,11 @@ public class GooglePlayManager : MonoBehaviour
 	
 	public IEnumerator CountInactiveTime()
 	{
-		int timeCount5 = 5;
 		int currentCount = 0;
 		
 		// currentCount is not reset, so the second loop runs 10 more seconds: "wait" fires at 5 s
 		// and GA unlocks at 15 s.
-		while (currentCount != timeCount5)
+		while (currentCount != 5)
 		{
 			currentCount++;
 			yield return new WaitForSeconds(1);
@@ -194,9 +193,7 @@ public class GooglePlayManager : MonoBehaviour
 		
 		IncrementSingleOfType("Fw");
 
-		int timeCount15 = 15;
-		
-		while (currentCount != timeCount15)
+		while (currentCount != 15)
 		{
 			currentCount++;
 			yield return new WaitForSeconds(1);
@@ -207,9 +204,8 @@ public class GooglePlayManager : MonoBehaviour
 
 	public IEnumerator Count7Seconds()
 	{
-		int timeCount = 7;
 		int currentTime = 0;
-		while(currentTime != timeCount)
+		while(currentTime != 7)
 		{
 			currentTime++;
 			yield return new WaitForSeconds(1);
