@@ -26,9 +26,9 @@ public class ButtonBehaviour : SpineAnimationBehaviour {
 	
 	private bool isTouchable = true;
 	
-	public void setOnTouch(UnityAction onrls)
+	public void setOnTouch(UnityAction listener)
 	{
-		OnEvent.AddListener(onrls);
+		OnEvent.AddListener(listener);
 	}
 	
 	void switchState(State newstate)
